@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CardType : ScriptableObject
+{
+    // "Reload", "Shield", "Heal", "DoubleDamage", "Loot" or "Shoot"
+    public string cardType;
+}

@@ -1,0 +1,4 @@
+public interface ICardEffect
+{
+    void ApplyEffect(bool isOwnedByPlayer);
+}
