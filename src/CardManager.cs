@@ -199,9 +199,13 @@ public class CardManager : MonoBehaviour
      */
     public bool ResolveCardsInTable()
     {
-        // Resolves only once the table is full. Every path returns false.
+        // Resolves only once the table is full.
         if (Table.cards.Count < Table.maxCards)
             return false;
+
+        // Shots restore these, so that a heal of this round is undone and earlier rounds count.
+        enemyManager.lifeBeforeHeal = enemyManager.currentHearts;
+        PlayerManager.instance.lifeBeforeHeal = PlayerManager.instance.currentHearts;
 
         ShowPlayedCards();
 
@@ -226,7 +230,7 @@ public class CardManager : MonoBehaviour
             card.gameObject.SetActive(false);
             Discards.PutCardInArea(card);
         }
-        return false;
+        return true;
     }
 
     /**

@@ -110,7 +110,6 @@ public class EnemyManager : MonoBehaviour
         this.opponent = opponent;
         shieldActive = false;
         doubleActive = false;
-        // lifeBeforeHeal keeps its earlier value, and ShootEffect restores hearts from it.
         currentHearts = opponent.startingHearts;
 
         UI_OpponentPortrait.sprite = opponent.portrait;

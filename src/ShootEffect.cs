@@ -33,8 +33,9 @@ public class ShootEffect : ICardEffect
             if (pm.doubleActive && em.shieldActive)
                 DMG = 1;
 
-            // The target's hearts go back to their value before its last Heal, and then the damage
-            // is applied. Example: 4 hearts, healed to 5, plain shot gives 4 - 1 = 3.
+            // The target's hearts go back to their value at the start of the round, undoing a Heal
+            // of the same round, and then the damage is applied. Example: 4 hearts, healed to 5,
+            // plain shot gives 4 - 1 = 3.
             em.currentHearts = em.lifeBeforeHeal;
             em.GetDamaged(DMG);
             // The shooter's double and the target's shield are used up by this shot even when the
