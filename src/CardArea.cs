@@ -44,9 +44,12 @@ public class CardArea : MonoBehaviour
         
         // Opponent cards skip the slot search. They are appended and slot 0 is marked taken, with
         // no positioning or activation. maxCards still bounds how many fit.
-        if (!card.ownedByPlayer && cards.Count < maxCards)
+        if (!card.ownedByPlayer)
         {
+            if (cards.Count >= maxCards)
+                return false;
             cards.Add(card);
+            card.indexInArea = 0;
             availableCardSlots[0] = false;
             return true;
         }

@@ -159,7 +159,7 @@ public class CardManager : MonoBehaviour
             else
             {
                 // An empty loot deck takes the whole discard pile back and retries. At least one
-                // card must be in one of the two piles for the retry to find one.
+                // non-shoot card must be in one of the two piles for the retry to find one.
                 ShuffleDiscardsIntoLoot();
                 return DrawCard(isPlayer, shoot, playerOrIA);
             }
@@ -186,7 +186,11 @@ public class CardManager : MonoBehaviour
         foreach (Card card in Discards.cards.ToList())
         {
             Discards.RemoveCard(card);
-            LootDeck.PutCardInArea(card);
+            // Shoot cards are new instances on each draw, so they do not go back into the loot deck.
+            if (card.cardType.cardType == "Shoot")
+                Destroy(card.gameObject);
+            else
+                LootDeck.PutCardInArea(card);
         }
     }
 
@@ -274,15 +278,17 @@ public class CardManager : MonoBehaviour
         card.gameObject.SetActive(isVisible);
 
         // A card not found in the hand is treated as being on the table and moved back into the
-        // hand.
+        // hand. A card that does not fit where it goes is put back in the area it came from.
         if (PlayerHand.RemoveCard(card))
         {
-            Table.PutCardInArea(card);
+            if (!Table.PutCardInArea(card))
+                PlayerHand.PutCardInArea(card);
         }
         else
         {
             Table.RemoveCard(card);
-            PlayerHand.PutCardInArea(card);
+            if (!PlayerHand.PutCardInArea(card))
+                Table.PutCardInArea(card);
         }
         AudioManager.Instance.PlaySoundEffect("dropCardSound");
     }
@@ -294,7 +300,8 @@ public class CardManager : MonoBehaviour
     {
         if (IAHand.RemoveCard(card))
         {
-            Table.PutCardInArea(card);
+            if (!Table.PutCardInArea(card))
+                IAHand.PutCardInArea(card);
         }
         else
         {

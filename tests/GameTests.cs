@@ -19,7 +19,7 @@ public class GameTests
         return loaded;
     }
 
-    // Every card back in the loot deck, all slots free, no result showing.
+    // Every non-shoot card back in the loot deck, all slots free, no result showing.
     static void Fresh()
     {
         MonoBehaviour.RunFrame(2f);
@@ -29,7 +29,8 @@ public class GameTests
             {
                 area.RemoveCard(card);
                 card.gameObject.SetActive(false);
-                scene.lootDeck.PutCardInArea(card);
+                if (card.cardType.cardType != "Shoot")
+                    scene.lootDeck.PutCardInArea(card);
             }
         }
         scene.cm.CleanGame();
@@ -126,22 +127,26 @@ public class GameTests
             scene.discards.PutCardInArea(card);
         }
         int all = scene.discards.cards.Count;
+        scene.discards.PutCardInArea(Take("Shoot"));
         for (int i = 0; i < 6; i++)
             scene.cm.DrawCard(true, false);
         Assert.Equal(5, scene.playerHand.cards.Count);
         Assert.False(scene.discards.cards.Single().ownedByPlayer);
         Assert.Equal(all - 6, scene.lootDeck.cards.Count);
+        Assert.DoesNotContain(scene.lootDeck.cards.Concat(scene.playerHand.cards).Concat(scene.discards.cards), c => c.cardType.cardType == "Shoot");
     }
 
     [Fact]
     public void ClickingMovesOnlyThePlayersCardBetweenHandAndTable()
     {
         Fresh();
-        Card mine = Give(true, "Heal"), theirs = Give(false, "Shield");
+        Card mine = Give(true, "Heal"), theirs = Give(false, "Shield"), other = Give(true, "Loot");
         scene.cm.enemyPlay(theirs);
         Click(mine);
+        Click(other);
         Assert.Equal(new[] { theirs, mine }, scene.table.cards);
         Assert.Equal(1f, mine.transform.position.x);
+        Assert.Contains(other, scene.playerHand.cards);
         Click(theirs);
         Click(mine);
         Assert.Equal(new[] { theirs }, scene.table.cards);
@@ -150,6 +155,11 @@ public class GameTests
         Click(mine);
         scene.cm.showingResult = false;
         Assert.Contains(mine, scene.playerHand.cards);
+        Click(mine);
+        for (int i = 0; i < 4; i++)
+            Give(true, "Reload");
+        Click(mine);
+        Assert.Equal(new[] { theirs, mine }, scene.table.cards);
     }
 
     [Fact]
@@ -213,6 +223,12 @@ public class GameTests
         Card card = Give(false, "Heal");
         Assert.True(em.MakePlay(2));
         Assert.Equal(new[] { card }, scene.table.cards);
+        Fresh();
+        Click(Give(true, "Loot"));
+        Click(Give(true, "Shield"));
+        card = Give(false, "Heal");
+        em.MakePlay(2);
+        Assert.Contains(card, scene.iaHand.cards);
     }
 
     [Fact]
@@ -248,6 +264,12 @@ public class GameTests
         Assert.True(scene.cm.showingResult);
         MonoBehaviour.RunFrame(0.1f);
         Assert.False(scene.enemyPlayedCard.gameObject.activeSelf || scene.cm.showingResult);
+        // The player's Shield, from table slot 1, is the opponent's next card.
+        Card shield = scene.discards.cards.Single(c => c.cardType.cardType == "Shield");
+        scene.discards.RemoveCard(shield);
+        scene.lootDeck.cards.Insert(0, shield);
+        Round("Shield", "Heal");
+        Assert.All(scene.table.availableCardSlots, Assert.True);
     }
 
     [Fact]
