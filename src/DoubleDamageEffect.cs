@@ -3,7 +3,7 @@ using UnityEngine;
 public class DoubleDamageEffect : ICardEffect
 {
 
-    private static CardManager instance;
+    private static CardManager cm;
     private static EnemyManager em;
     private static PlayerManager pm;
 
@@ -11,7 +11,7 @@ public class DoubleDamageEffect : ICardEffect
     {
         // Re-reads the singletons on each construction, so the static fields point at the
         // instances alive when the card is played.
-        instance = CardManager.instance;
+        cm = CardManager.instance;
         em = EnemyManager.instance;
         pm = PlayerManager.instance;
     }

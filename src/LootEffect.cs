@@ -3,11 +3,11 @@ using UnityEngine;
 public class LootEffect : ICardEffect
 {
 
-    private static CardManager instance;
+    private static CardManager cm;
 
     public LootEffect()
     {
-        instance = CardManager.instance;
+        cm = CardManager.instance;
     }
 
     /**
@@ -17,8 +17,8 @@ public class LootEffect : ICardEffect
     {
         // Both draws are non-shoot. Either one can trigger the discards-to-loot reshuffle when the
         // loot deck is empty.
-        instance.DrawCard(ownedByPlayer, false);
-        instance.DrawCard(ownedByPlayer, false);
+        cm.DrawCard(ownedByPlayer, false);
+        cm.DrawCard(ownedByPlayer, false);
 
         AudioManager.Instance.PlaySoundEffect("lootCardSound");
     }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ReloadEffect : ICardEffect
 {
-    private static CardManager instance;
+    private static CardManager cm;
 
     public ReloadEffect()
     {
-        instance = CardManager.instance;
+        cm = CardManager.instance;
     }
 
     /**
@@ -16,7 +16,7 @@ public class ReloadEffect : ICardEffect
     {
         // Passing shoot = true makes the draw spawn a fresh Shoot card from the prefab instead of
         // taking one from the loot deck.
-        instance.DrawCard(isOwnedByPlayer, true);
+        cm.DrawCard(isOwnedByPlayer, true);
         AudioManager.Instance.PlaySoundEffect("reloadCardSound");
     }
 }

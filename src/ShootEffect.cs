@@ -3,13 +3,13 @@ using UnityEngine;
 public class ShootEffect : ICardEffect
 {
 
-    private static CardManager instance;
+    private static CardManager cm;
     private static EnemyManager em;
     private static PlayerManager pm;
 
     public ShootEffect()
     {
-        instance = CardManager.instance;
+        cm = CardManager.instance;
         em = EnemyManager.instance;
         pm = PlayerManager.instance;
     }
